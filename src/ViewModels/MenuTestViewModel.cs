@@ -1,0 +1,6 @@
+namespace SilverlightMenu.ViewModels
+{
+    public class MenuTestViewModel
+    {
+    }
+}
